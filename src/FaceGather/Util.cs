@@ -1,0 +1,179 @@
+using System;
+using System.Text;
+using DataAccess;
+using System.IO;
+using System.Collections;
+using System.Text.RegularExpressions;
+using System.Threading;
+
+namespace FaceGather
+{
+    public class Util
+    {
+        /// <summary>
+        /// 保存网页的Source文件
+        /// </summary>
+        public static void SaveSourceFile(string url, string savingPath, bool overWrite)
+        {
+            System.Uri uri = new Uri(url);
+            string urlPath = uri.AbsolutePath;//相对路径
+            string website = uri.Scheme + "://" + uri.Host;//主站
+            string basePath = urlPath.Substring(0, urlPath.LastIndexOf('/')).Replace("/", "\\");//获取网站的目录
+            string filename = uri.Segments[uri.Segments.Length - 1];//获取请求资源的名称
+
+            savingPath += savingPath.EndsWith("\\") ? "" : "\\";
+            string savingFilePath = savingPath + (String.IsNullOrEmpty(basePath) ? "" : basePath + "\\") + filename;
+
+            if (!Directory.Exists(savingPath))
+            {
+                Directory.CreateDirectory(savingPath);
+            }
+
+            HttpClient hc = new HttpClient(url);
+            string html = hc.GetString();
+            html = RemoveScript(html, "<script .+</script>");
+            Encoding sourceEncoding = hc.CurrentEncoding;
+            //保存源码到文件
+            if (overWrite || !File.Exists(savingFilePath))
+            {
+                byte[] sourceByte = sourceEncoding.GetBytes(html);
+                byte[] ascBytes = Encoding.Convert(sourceEncoding, Encoding.UTF8, sourceByte);
+                StreamWriter sw = new StreamWriter(savingFilePath, false, sourceEncoding);
+                sw.Write(sourceEncoding.GetString(sourceByte));
+                sw.Flush();
+                sw.Close();
+            }
+            
+                        /*保存源码中图片，
+                        可以通过建立线程的方式*/
+            Thread mythread = new Thread(new ParameterizedThreadStart(ThreadSavePictures));
+            Hashtable paras = new Hashtable();
+            paras["url"] = url;
+            paras["savingpath"] = savingPath;
+                        ThreadSavePictures(paras);
+        }
+
+
+                /// <summary>
+                /// 分析有哪些导航
+                /// </summary>
+                public  static string[] GetNavigatorList(string url)
+                {
+                    Uri uri = new Uri(url);
+                    string website = uri.Scheme + "://" + uri.Host;
+                    HttpClient hc = new HttpClient(url);
+                    string source = hc.GetString();
+                    string[] navArray = getArrays(source, "href=\".+?\"");
+                    for (int i = 0; i < navArray.Length; i++)
+                    {
+                        string link = navArray[i];
+                        navArray[i] = website + "/" + link.Replace("href=\"", "").Replace("\"", "");
+                    }
+                    return navArray;
+                }
+
+                /// <summary>
+                /// 开始保存网页中的图片
+                /// </summary>
+                public static void ThreadSavePictures(object paras)
+                {
+                    Hashtable tb = paras as Hashtable;
+                    string url = tb["url"].ToString();
+                    string savingPath = tb["savingpath"].ToString();
+                    SavePictures(url, savingPath);
+                }
+
+        /// <summary>
+        /// 抓取页面图片
+        /// </summary>
+        public static void SavePictures(string url,string savingPath)
+        {
+            Uri uri = new Uri(url);
+            string urlPath = uri.AbsolutePath;//相对路径
+            string website = uri.Scheme + "://" + uri.Host;//主站
+            string basePath = urlPath.Substring(0, urlPath.LastIndexOf('/')).Replace("/", "\\");//获取网站的目录
+
+            savingPath += savingPath.EndsWith("\\") ? "" : "\\";//保证保存的路径包含反斜杠
+            string savingFilePath = savingPath + (String.IsNullOrEmpty(basePath) ? "" : basePath + "\\");
+
+            HttpClient hc = new HttpClient(url);
+            string source = hc.GetString();
+            string[] iscArray = getArrays(source, "<img (.|\\s)+?>");
+            string picurl = "";
+            for (int i = 0; i < iscArray.Length; i++ )
+            {
+                string isp = savingPath;
+                string tempiSrc = iscArray[i];
+                string pic = tempiSrc;
+                string[] temp=pic.Split(' ');
+                foreach (string tp in temp)
+                {
+                    if (tp.IndexOf("src") != -1)
+                    {
+                        pic = RemoveScript(RemoveScript(tp, "src=['\"]?"), "['\"]?\\>?");
+                        break;
+                    }
+                    else
+                    {
+                        pic = "";
+                    }
+                }
+                if (String.IsNullOrEmpty(pic))
+                    continue;
+                //处理图片保存位置
+                if (pic.IndexOf('/') != -1)
+                {
+                    //获取图片的相对目录
+                    isp += pic.Substring(0,pic.LastIndexOf("/")+1).Replace('/', '\\');
+                }
+                picurl = website + "/" + pic;
+                try
+                {
+                    if (!IsWithinFolder(isp, savingPath))
+                        continue;
+                    DownLoader.DownloadPic(picurl, isp);
+                }
+                catch { }
+            }
+        }
+
+        private static bool IsWithinFolder(string path, string baseFolder)
+        {
+            string baseFull = Path.GetFullPath(baseFolder);
+            if (!baseFull.EndsWith("\\"))
+                baseFull += "\\";
+            string full = Path.GetFullPath(path);
+            if (!full.EndsWith("\\"))
+                full += "\\";
+            return full.StartsWith(baseFull, StringComparison.OrdinalIgnoreCase);
+        }
+
+        public static void DownLoadPicture(string picPath, string savePath)
+        {
+            DownLoader.DownloadPic(picPath, savePath);
+        }
+        #region 正则处理
+        /// <summary>
+        /// 正则搜索，范围源代码
+        /// </summary>
+        public static string[] getArrays(string source,string pattern)
+        {
+            ArrayList alist = new ArrayList();
+            Regex re = new Regex(pattern, RegexOptions.IgnoreCase | RegexOptions.Multiline);
+            MatchCollection mc = re.Matches(source);
+            foreach (Match match in mc)
+            {
+                alist.Add(match.Value);
+            }
+            return (string[])alist.ToArray(Type.GetType("System.String"));
+        }
+
+        public static string RemoveScript(string source, string pattern)
+        {
+            Regex re = new Regex(pattern, RegexOptions.IgnoreCase | RegexOptions.Multiline);
+            source = re.Replace(source, "");
+            return source;
+        }
+        #endregion
+    }
+}
