@@ -36,17 +36,18 @@ namespace FaceGather
 
             if (button1.Text == "暂停")
             {
-                if (myThread != null && myThread.ThreadState == System.Threading.ThreadState.Running)
+                if (myThread != null && myThread.IsAlive)
                     myThread.Suspend();
             }
             else if (button1.Text == "继续")
             {
-                if (myThread != null && myThread.ThreadState == System.Threading.ThreadState.Suspended)
+                if (myThread != null && myThread.IsAlive)
                     myThread.Resume();
             }
             else
             {
-                StartGather();
+                myThread = new System.Threading.Thread(new System.Threading.ThreadStart(StartGather));
+                myThread.Start();
             }
             switch (button1.Text)
             {

@@ -17,16 +17,16 @@ namespace FaceGather
         {
             System.Uri uri = new Uri(url);
             string urlPath = uri.AbsolutePath;//相对路径
-            string website = uri.Scheme + "://" + uri.Host;//主站
+            string website = uri.Scheme + "://" + uri.Authority;//主站
             string basePath = urlPath.Substring(0, urlPath.LastIndexOf('/')).Replace("/", "\\");//获取网站的目录
             string filename = uri.Segments[uri.Segments.Length - 1];//获取请求资源的名称
 
             savingPath += savingPath.EndsWith("\\") ? "" : "\\";
             string savingFilePath = savingPath + (String.IsNullOrEmpty(basePath) ? "" : basePath + "\\") + filename;
 
-            if (!Directory.Exists(savingPath))
+            if (!Directory.Exists(Path.GetDirectoryName(savingFilePath)))
             {
-                Directory.CreateDirectory(savingPath);
+                Directory.CreateDirectory(Path.GetDirectoryName(savingFilePath));
             }
 
             HttpClient hc = new HttpClient(url);
@@ -60,7 +60,7 @@ namespace FaceGather
                 public  static string[] GetNavigatorList(string url)
                 {
                     Uri uri = new Uri(url);
-                    string website = uri.Scheme + "://" + uri.Host;
+                    string website = uri.Scheme + "://" + uri.Authority;
                     HttpClient hc = new HttpClient(url);
                     string source = hc.GetString();
                     string[] navArray = getArrays(source, "href=\".+?\"");
@@ -90,7 +90,7 @@ namespace FaceGather
         {
             Uri uri = new Uri(url);
             string urlPath = uri.AbsolutePath;//相对路径
-            string website = uri.Scheme + "://" + uri.Host;//主站
+            string website = uri.Scheme + "://" + uri.Authority;//主站
             string basePath = urlPath.Substring(0, urlPath.LastIndexOf('/')).Replace("/", "\\");//获取网站的目录
 
             savingPath += savingPath.EndsWith("\\") ? "" : "\\";//保证保存的路径包含反斜杠
@@ -140,11 +140,11 @@ namespace FaceGather
         private static bool IsWithinFolder(string path, string baseFolder)
         {
             string baseFull = Path.GetFullPath(baseFolder);
-            if (!baseFull.EndsWith("\\"))
-                baseFull += "\\";
+            if (!baseFull.EndsWith(Path.DirectorySeparatorChar.ToString()))
+                baseFull += Path.DirectorySeparatorChar;
             string full = Path.GetFullPath(path);
-            if (!full.EndsWith("\\"))
-                full += "\\";
+            if (!full.EndsWith(Path.DirectorySeparatorChar.ToString()))
+                full += Path.DirectorySeparatorChar;
             return full.StartsWith(baseFull, StringComparison.OrdinalIgnoreCase);
         }
 

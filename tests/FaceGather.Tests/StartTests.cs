@@ -1,3 +1,4 @@
+using System.Threading;
 using System.Windows.Forms;
 using Xunit;
 
@@ -14,7 +15,7 @@ namespace FaceGather.Tests
                 Assert.True(form.Visible);
 
                 HTMLEdit opened = null;
-                Timer timer = new Timer { Interval = 100 };
+                System.Windows.Forms.Timer timer = new System.Windows.Forms.Timer { Interval = 100 };
                 timer.Tick += delegate
                 {
                     foreach (Form open in Application.OpenForms)
@@ -34,6 +35,22 @@ namespace FaceGather.Tests
                 Assert.NotNull(opened);
                 Assert.NotNull(opened.Icon);
             }
+        }
+
+        [Fact]
+        public void ExitEndsTheProgramsMessageLoop()
+        {
+            // On a thread of its own, as Program.Main runs it, so that the quit reaches no other test.
+            Form1 form = null;
+            Thread program = new Thread(() =>
+            {
+                form = new Form1();
+                form.Shown += delegate { Private.Get<Button>(form, "btExit").PerformClick(); };
+                Application.Run(form);
+            });
+            program.Start();
+            Assert.True(program.Join(10000));
+            Assert.True(form.IsDisposed);
         }
     }
 }
