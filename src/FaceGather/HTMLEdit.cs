@@ -330,7 +330,7 @@ namespace FaceGather
                 string url = files[i];
                 // Shows only the name after the last backslash, e.g. "C:\site\a.html" gives
                 // "a.html".
-                string displayText = url.Substring(url.LastIndexOf('\\') + 1);
+                string displayText = url.Substring(url.LastIndexOf(Path.DirectorySeparatorChar) + 1);
                 myListItem item = new myListItem(displayText, url);
                 items[i] = item;
             }
@@ -450,7 +450,7 @@ namespace FaceGather
         {
             // '.' does not cross line breaks, so the tag must close on its own line. Multiline
             // only affects ^ and $.
-            Regex ex = new Regex("<body.+?>", RegexOptions.Multiline | RegexOptions.IgnoreCase);
+            Regex ex = new Regex("<body.*?>", RegexOptions.Multiline | RegexOptions.IgnoreCase);
             if (ex.IsMatch(content))
             {
                 Match m = ex.Match(content);
