@@ -64,12 +64,7 @@ namespace FaceGather.Tests
         public void PauseSuspendsTheGatherAndContinueResumesIt()
         {
             string folder = Private.NewFolder() + "/";
-            using (LocalServer server = new LocalServer(path =>
-            {
-                Thread.Sleep(300);
-                string file = Path.Combine(site, path.TrimStart('/'));
-                return File.Exists(file) ? Tuple.Create("text/html", File.ReadAllBytes(file)) : null;
-            }))
+            using (LocalServer server = LocalServer.ForFolder(site, 300))
             using (Form1 form = NewForm(server.Url + "left.html", folder))
             {
                 Button button = Private.Get<Button>(form, "button1");

@@ -49,11 +49,12 @@ namespace FaceGather.Tests
             }) { IsBackground = true }.Start();
         }
 
-        /// <summary>Serves the files of a folder as text/html without a charset.</summary>
-        public static LocalServer ForFolder(string root)
+        /// <summary>Serves the files of a folder as text/html without a charset, each after a delay.</summary>
+        public static LocalServer ForFolder(string root, int delay = 0)
         {
             return new LocalServer(path =>
             {
+                Thread.Sleep(delay);
                 string file = Path.Combine(root, path.TrimStart('/'));
                 return File.Exists(file) ? Tuple.Create("text/html", File.ReadAllBytes(file)) : null;
             });
