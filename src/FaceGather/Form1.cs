@@ -47,6 +47,7 @@ namespace FaceGather
             else
             {
                 myThread = new System.Threading.Thread(new System.Threading.ThreadStart(StartGather));
+                myThread.IsBackground = true;//退出程序时不等待抓取线程（暂停时也是）
                 myThread.Start();
             }
             switch (button1.Text)
@@ -83,8 +84,18 @@ namespace FaceGather
                 this.Invoke(progressHandler, gatheredUrlCount, totalUrl);
                 this.Invoke(logFunc, startUrl, "\tGathered");
             }
-            Util.SaveSourceFile(startUrl, savePath, false);
-            string[] urls = Util.GetNavigatorList(startUrl);  
+            string[] urls;
+            try
+            {
+                Util.SaveSourceFile(startUrl, savePath, false);
+                urls = Util.GetNavigatorList(startUrl);
+            }
+            catch (Exception ex)
+            {
+                //无法抓取的页面（如404）记入日志，继续抓取其余页面
+                this.Invoke(logFunc, startUrl, "\t" + ex.Message);
+                return;
+            }
             foreach (string url in urls)
             {
                 //skip downloading js
@@ -107,7 +118,7 @@ namespace FaceGather
             StreamReader ifs = new StreamReader(urlLogFileFullPath, Encoding.UTF8, true);
             string logxml = ifs.ReadToEnd();
             ifs.Close();
-            return logxml.IndexOf(startUrl) != -1;
+            return logxml.IndexOf(startUrl + "\t") != -1;//日志中url后跟制表符，避免前缀误判
         }
         /// <summary>
         /// 记录已经抓取的urls

@@ -38,7 +38,7 @@ namespace FaceGather
 
         /// <summary>
         /// These three fields describe the file shown in txtContent. ReadFile replaces
-        /// currentEncoding on every call, including during batch runs.
+        /// currentEncoding on every call, including during batch runs, which set it back after.
         /// </summary>
         private bool hasChanged = false;
         private Encoding currentEncoding = Encoding.UTF8;
@@ -294,9 +294,12 @@ namespace FaceGather
             // "?" matches zero or one character, so both .htm and .html are found. Folders named
             // that way are returned too.
             string[] files = Directory.GetFileSystemEntries(path, "*.htm?");
-            // On an empty folder the list keeps its previous items.
+            // On an empty folder the list is emptied, so a batch cannot touch the previous folder.
             if (files.Length < 1)
+            {
+                this.listFiles.DataSource = null;
                 return;
+            }
 
             myListItem[] items = this.generateItems(files);
             this.listFiles.DataSource = items;
@@ -360,11 +363,12 @@ namespace FaceGather
             string charset = GetEncodingFromBody(ms.ToArray());
             // Encoding.GetEncoding throws on a name it does not know. No name means UTF-8.
             currentEncoding = string.IsNullOrEmpty(charset) ? Encoding.UTF8 : Encoding.GetEncoding(charset);
-            // With BOM detection on, a byte order mark decides how the text is read, but
-            // currentEncoding keeps the declared name and is later used for saving.
+            // With BOM detection on, a byte order mark decides how the text is read, and
+            // currentEncoding takes it too, so the file is saved as it was read.
             StreamReader sr = new StreamReader(path, currentEncoding, true);
 
             string content = sr.ReadToEnd();
+            currentEncoding = sr.CurrentEncoding;
             sr.Close();
             return content;
         }
@@ -381,16 +385,17 @@ namespace FaceGather
                 if (charsetPos != -1)
                 {
 
-                    // 8 is the length of "charset=".
+                    // 8 is the length of "charset=". The name ends at the first quote, '>', space or
+                    // '/' after its first character.
                     int encodingBegin = charsetPos + 8;
-                    int encodingEnd = htmlSnippet.IndexOf("\"", charsetPos);
+                    char[] nameEnds = new char[] { '>', '"', '\'', ' ', '/' };
+                    int encodingEnd = htmlSnippet.IndexOfAny(nameEnds, encodingBegin + 1);
                     if (encodingEnd != -1)
                     {
                         // For 'charset=gb2312">' the substring is 'gb2312"' and the trim leaves
-                        // "gb2312". For 'charset="utf-8"' the first quote sits at encodingBegin,
-                        // so the name trims to empty and UTF-8 is used.
+                        // "gb2312". For 'charset="gb2312"' the opening quote is trimmed as well.
                         charSet = htmlSnippet.Substring(encodingBegin, encodingEnd - encodingBegin + 1);
-                        charSet = charSet.TrimEnd(new char[] { '>', '"' });
+                        charSet = charSet.Trim(nameEnds);
                     }
                 }
             }
@@ -503,9 +508,13 @@ namespace FaceGather
             this.progressBar1.Minimum = 0;
             this.progressBar1.Maximum = listFiles.Items.Count;
 
-            // The loop runs on the UI thread, so Refresh is what repaints the counter while other
-            // events wait.
+            // The loop runs on the UI thread. DoEvents lets a click on "停止" in between files
+            // toggle the caption back, which ends the run; that click itself starts nothing.
             this.BatchChangeStatus(this.btBatchHeader, false);
+            if (this.btBatchHeader.Text == batchHeaderText)
+                return;
+            string shownPath = this.filepath;
+            Encoding shownEncoding = this.currentEncoding;
             foreach (object obj in this.listFiles.Items)
             {
                 // Value runs from 1 to Items.Count, which matches the Maximum set above.
@@ -513,15 +522,20 @@ namespace FaceGather
                 this.progressBar1.Value = currentIndex;
                 this.lbStatus.Text = string.Format("{0}/{1}", currentIndex, this.listFiles.Items.Count);
                 this.lbStatus.Refresh();
+                Application.DoEvents();
+                if (this.btBatchHeader.Text == batchHeaderText)
+                    break;
 
                 myListItem item = obj as myListItem;
-                // After the run, filepath and currentEncoding refer to the last listed file.
+                // After the run, filepath and currentEncoding are set back to the shown file.
                 // txtContent is not reloaded.
                 this.filepath = item.Value;
                 string content = this.ReadFile(this.filepath);
                 content = this.InsertToContent(content, this.getHeaderPosition(content), this.textBox3.Text);
                 this.SaveFileContent(this.filepath, content, currentEncoding);
             }
+            this.filepath = shownPath;
+            this.currentEncoding = shownEncoding;
             this.BatchChangeStatus(this.btBatchHeader, true);
         }
 
@@ -583,6 +597,10 @@ namespace FaceGather
             this.progressBar1.Minimum = 0;
             this.progressBar1.Maximum = listFiles.Items.Count;
             this.BatchChangeStatus(this.btBatchBottom, false);
+            if (this.btBatchBottom.Text == batchFooterText)
+                return;
+            string shownPath = this.filepath;
+            Encoding shownEncoding = this.currentEncoding;
 
             foreach (object obj in this.listFiles.Items)
             {
@@ -590,6 +608,9 @@ namespace FaceGather
                 this.progressBar1.Value = currentIndex;
                 this.lbStatus.Text = string.Format("{0}/{1}", currentIndex, this.listFiles.Items.Count);
                 this.lbStatus.Refresh();
+                Application.DoEvents();
+                if (this.btBatchBottom.Text == batchFooterText)
+                    break;
 
                 myListItem item = obj as myListItem;
                 this.filepath = item.Value;
@@ -597,6 +618,8 @@ namespace FaceGather
                 content = this.InsertToContent(content, this.getFooterPosition(content), this.textBox3.Text);
                 this.SaveFileContent(this.filepath, content, currentEncoding);
             }
+            this.filepath = shownPath;
+            this.currentEncoding = shownEncoding;
             this.BatchChangeStatus(this.btBatchBottom, true);
         }
 

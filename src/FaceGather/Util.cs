@@ -31,7 +31,7 @@ namespace FaceGather
 
             HttpClient hc = new HttpClient(url);
             string html = hc.GetString();
-            html = RemoveScript(html, "<script .+</script>");
+            html = RemoveScript(html, "<script [\\s\\S]*?</script>");//逐个移除脚本块，可跨行
             Encoding sourceEncoding = hc.CurrentEncoding;
             //保存源码到文件
             if (overWrite || !File.Exists(savingFilePath))
@@ -67,7 +67,7 @@ namespace FaceGather
                     for (int i = 0; i < navArray.Length; i++)
                     {
                         string link = navArray[i];
-                        navArray[i] = website + "/" + link.Replace("href=\"", "").Replace("\"", "");
+                        navArray[i] = new Uri(new Uri(website + "/"), link.Replace("href=\"", "").Replace("\"", "")).AbsoluteUri;//以主站为基准解析，绝对地址保持不变
                     }
                     return navArray;
                 }
@@ -120,13 +120,16 @@ namespace FaceGather
                 }
                 if (String.IsNullOrEmpty(pic))
                     continue;
+                //以页面地址为基准解析图片地址，保存位置取其在站点中的路径
+                Uri picUri = new Uri(uri, pic);
+                pic = picUri.AbsolutePath.TrimStart('/');
                 //处理图片保存位置
                 if (pic.IndexOf('/') != -1)
                 {
                     //获取图片的相对目录
                     isp += pic.Substring(0,pic.LastIndexOf("/")+1).Replace('/', '\\');
                 }
-                picurl = website + "/" + pic;
+                picurl = picUri.AbsoluteUri;
                 try
                 {
                     if (!IsWithinFolder(isp, savingPath))

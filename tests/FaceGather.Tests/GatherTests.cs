@@ -36,6 +36,9 @@ namespace FaceGather.Tests
             using (LocalServer server = LocalServer.ForFolder(site))
             {
                 string start = server.Url + "left.html";
+                // An earlier run logged a URL that face/2.html is only a prefix of.
+                Directory.CreateDirectory(folder + "Log");
+                File.WriteAllText(folder + "Log/logUrl.txt", server.Url + "face/2.html.bak\t\tGathered\n");
                 for (int run = 0; run < 2; run++)
                     using (Form1 form = NewForm(start, folder))
                     {
@@ -45,6 +48,7 @@ namespace FaceGather.Tests
 
                 string left = File.ReadAllText(folder + "left.html");
                 Assert.Contains("<h1>表情</h1>", left);
+                Assert.Contains("<title>Faces</title>", left);
                 Assert.DoesNotContain("<script", left);
                 Assert.Contains("表情 1", File.ReadAllText(folder + "face/1.html"));
                 Assert.True(File.Exists(folder + "face/2.html"));
@@ -52,11 +56,14 @@ namespace FaceGather.Tests
                 Assert.True(File.Exists(folder + "face/img/cry.png"));
 
                 string[] log = File.ReadAllLines(folder + "Log/logUrl.txt");
-                Assert.Equal(4, log.Length);
-                Assert.StartsWith(start + "\t\tGathered", log[0]);
-                Assert.StartsWith(server.Url + "face/1.html\t\tGathered", log[1]);
-                Assert.StartsWith(server.Url + "face/2.html\t\tGathered", log[2]);
-                Assert.StartsWith(start + "\t\tSkipped", log[3]);
+                Assert.Equal(7, log.Length);
+                Assert.StartsWith(start + "\t\tGathered", log[1]);
+                Assert.StartsWith(server.Url + "face/1.html\t\tGathered", log[2]);
+                Assert.StartsWith(server.Url + "face/2.html\t\tGathered", log[3]);
+                Assert.StartsWith(server.Url + "face/3.html\t\tGathered", log[4]);
+                Assert.StartsWith(server.Url + "face/3.html\t\t", log[5]);
+                Assert.Contains("(404)", log[5]);
+                Assert.StartsWith(start + "\t\tSkipped", log[6]);
             }
         }
 
@@ -81,7 +88,7 @@ namespace FaceGather.Tests
                 button.PerformClick();
                 Assert.Equal("暂停", button.Text);
                 PumpWhile(() => Private.Get<Thread>(form, "myThread").IsAlive);
-                Assert.Equal(3, log.Items.Count);
+                Assert.Equal(5, log.Items.Count);
             }
         }
     }

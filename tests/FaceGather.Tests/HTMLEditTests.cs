@@ -61,6 +61,18 @@ namespace FaceGather.Tests
         }
 
         [Fact]
+        public void ReadsACharsetNameThatIsQuotedOrEndsAtTheTag()
+        {
+            string path = Path.Combine(folder, "d.htm");
+            foreach (string meta in new[] { "<meta charset=\"gb2312\">", "<meta charset=gb2312><title>x</title>" })
+            {
+                string text = "<html><head>" + meta + "</head>\n<body class=\"a\">\n<p>表情</p>\n</body></html>";
+                File.WriteAllBytes(path, gb2312.GetBytes(text));
+                Assert.Equal(text, Private.Call(edit, "ReadFile", path));
+            }
+        }
+
+        [Fact]
         public void InsertsTheSnippetAfterTheOpeningBodyTagOrBeforeTheClosingOne()
         {
             Show("a.htm");
@@ -86,6 +98,27 @@ namespace FaceGather.Tests
             Assert.Equal(chinese.Replace("<body bgcolor=\"#fff\">", "<body bgcolor=\"#fff\"><div><p>插入</p></div>")
                 .Replace("</body>", "<div><p>插入</p></div></body>"), b);
             Assert.Equal("批量在页首插入", Private.Get<Button>(edit, "btBatchHeader").Text);
+            Assert.True(Private.Get<Button>(edit, "btHeader").Enabled);
+            // A later save of the shown file goes to its own path in its own encoding.
+            string shown = ((myListItem)List.Items[0]).Value;
+            Assert.Equal(shown, Private.Get<string>(edit, "filepath"));
+            Assert.Equal(shown.EndsWith("b.html") ? gb2312 : Encoding.UTF8, Private.Get<Encoding>(edit, "currentEncoding"));
+        }
+
+        [Fact]
+        public void StopDuringABatchEndsItAndDoesNotRunItAgain()
+        {
+            Button batch = Private.Get<Button>(edit, "btBatchHeader");
+            Label status = Private.Get<Label>(edit, "lbStatus");
+            // The user clicks 停止 once, while the batch is under way.
+            bool clicked = false;
+            status.TextChanged += (s, e) => { if (!clicked) edit.BeginInvoke(new Action(batch.PerformClick)); clicked = true; };
+            batch.PerformClick();
+            Application.DoEvents();
+
+            Assert.Equal(plain, File.ReadAllText(Path.Combine(folder, "a.htm")));
+            Assert.Equal(chinese, gb2312.GetString(File.ReadAllBytes(Path.Combine(folder, "b.html"))));
+            Assert.Equal("批量在页首插入", batch.Text);
             Assert.True(Private.Get<Button>(edit, "btHeader").Enabled);
         }
 
