@@ -118,7 +118,7 @@ namespace FaceGather
             StreamReader ifs = new StreamReader(urlLogFileFullPath, Encoding.UTF8, true);
             string logxml = ifs.ReadToEnd();
             ifs.Close();
-            return logxml.IndexOf(startUrl + "\t") != -1;//日志中url后跟制表符，避免前缀误判
+            return logxml.IndexOf(startUrl + "\t") != -1;//日志中url后跟制表符
         }
         /// <summary>
         /// 记录已经抓取的urls

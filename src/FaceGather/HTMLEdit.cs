@@ -294,7 +294,7 @@ namespace FaceGather
             // "?" matches zero or one character, so both .htm and .html are found. Folders named
             // that way are returned too.
             string[] files = Directory.GetFileSystemEntries(path, "*.htm?");
-            // On an empty folder the list is emptied, so a batch cannot touch the previous folder.
+            // On an empty folder the list is emptied.
             if (files.Length < 1)
             {
                 this.listFiles.DataSource = null;
