@@ -12,7 +12,6 @@ namespace DataAccess
         {
               
           
-            int ret = 0;
             string fileName = url.Substring(url.LastIndexOf("/") + 1);
               
             if (string.IsNullOrEmpty(savePath))
@@ -36,12 +35,7 @@ namespace DataAccess
             string filePath = savePath + fileName;
             // An existing file is left untouched and its path is still returned, so callers cannot
             // tell a skip from a fresh download.
-            bool bExist = File.Exists(filePath);
-            if (bExist)
-            {
-                ret = -1;
-            }
-            else
+            if (!File.Exists(filePath))
             {
                 WebClient client = new WebClient();
                 client.DownloadFile(url, filePath);
