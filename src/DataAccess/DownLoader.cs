@@ -45,11 +45,11 @@ namespace DataAccess
 
         }
 
-        public static bool isValidImgFile(string v)
+        public static bool isValidImgFile(string url)
         {
-            if (v.Length < 4) return false;
-            else if (v.Substring(0, 4).ToLower() != "http"
-                || Argus.imgFileTypes.IndexOf(v.Substring(v.Length - 3,3).ToLower())==-1) return false;
+            if (url.Length < 4) return false;
+            else if (url.Substring(0, 4).ToLower() != "http"
+                || Argus.imgFileTypes.IndexOf(url.Substring(url.Length - 3,3).ToLower())==-1) return false;
             else return true;
         }
 
