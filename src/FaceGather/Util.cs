@@ -4,7 +4,6 @@ using DataAccess;
 using System.IO;
 using System.Collections;
 using System.Text.RegularExpressions;
-using System.Threading;
 
 namespace FaceGather
 {
@@ -17,7 +16,6 @@ namespace FaceGather
         {
             System.Uri uri = new Uri(url);
             string urlPath = uri.AbsolutePath;//相对路径
-            string website = uri.Scheme + "://" + uri.Authority;//主站
             string basePath = urlPath.Substring(0, urlPath.LastIndexOf('/')).Replace("/", "\\");//获取网站的目录
             string filename = uri.Segments[uri.Segments.Length - 1];//获取请求资源的名称
 
@@ -37,7 +35,6 @@ namespace FaceGather
             if (overWrite || !File.Exists(savingFilePath))
             {
                 byte[] sourceByte = sourceEncoding.GetBytes(html);
-                byte[] ascBytes = Encoding.Convert(sourceEncoding, Encoding.UTF8, sourceByte);
                 StreamWriter sw = new StreamWriter(savingFilePath, false, sourceEncoding);
                 sw.Write(sourceEncoding.GetString(sourceByte));
                 sw.Flush();
@@ -46,7 +43,6 @@ namespace FaceGather
             
                         /*保存源码中图片，
                         可以通过建立线程的方式*/
-            Thread mythread = new Thread(new ParameterizedThreadStart(ThreadSavePictures));
             Hashtable paras = new Hashtable();
             paras["url"] = url;
             paras["savingpath"] = savingPath;
@@ -89,12 +85,8 @@ namespace FaceGather
         public static void SavePictures(string url,string savingPath)
         {
             Uri uri = new Uri(url);
-            string urlPath = uri.AbsolutePath;//相对路径
-            string website = uri.Scheme + "://" + uri.Authority;//主站
-            string basePath = urlPath.Substring(0, urlPath.LastIndexOf('/')).Replace("/", "\\");//获取网站的目录
 
             savingPath += savingPath.EndsWith("\\") ? "" : "\\";//保证保存的路径包含反斜杠
-            string savingFilePath = savingPath + (String.IsNullOrEmpty(basePath) ? "" : basePath + "\\");
 
             HttpClient hc = new HttpClient(url);
             string source = hc.GetString();
@@ -103,8 +95,7 @@ namespace FaceGather
             for (int i = 0; i < iscArray.Length; i++ )
             {
                 string isp = savingPath;
-                string tempiSrc = iscArray[i];
-                string pic = tempiSrc;
+                string pic = iscArray[i];
                 string[] temp=pic.Split(' ');
                 foreach (string tp in temp)
                 {
@@ -168,7 +159,7 @@ namespace FaceGather
             {
                 alist.Add(match.Value);
             }
-            return (string[])alist.ToArray(Type.GetType("System.String"));
+            return (string[])alist.ToArray(typeof(string));
         }
 
         public static string RemoveScript(string source, string pattern)
