@@ -34,9 +34,8 @@ namespace FaceGather
             //保存源码到文件
             if (overWrite || !File.Exists(savingFilePath))
             {
-                byte[] sourceByte = sourceEncoding.GetBytes(html);
                 StreamWriter sw = new StreamWriter(savingFilePath, false, sourceEncoding);
-                sw.Write(sourceEncoding.GetString(sourceByte));
+                sw.Write(html);
                 sw.Flush();
                 sw.Close();
             }
