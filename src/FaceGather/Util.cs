@@ -89,12 +89,12 @@ namespace FaceGather
 
             HttpClient hc = new HttpClient(url);
             string source = hc.GetString();
-            string[] iscArray = getArrays(source, "<img (.|\\s)+?>");
+            string[] imgArray = getArrays(source, "<img (.|\\s)+?>");
             string picurl = "";
-            for (int i = 0; i < iscArray.Length; i++ )
+            for (int i = 0; i < imgArray.Length; i++ )
             {
-                string isp = savingPath;
-                string pic = iscArray[i];
+                string picSavingPath = savingPath;
+                string pic = imgArray[i];
                 string[] temp=pic.Split(' ');
                 foreach (string tp in temp)
                 {
@@ -117,14 +117,14 @@ namespace FaceGather
                 if (pic.IndexOf('/') != -1)
                 {
                     //获取图片的相对目录
-                    isp += pic.Substring(0,pic.LastIndexOf("/")+1).Replace('/', '\\');
+                    picSavingPath += pic.Substring(0,pic.LastIndexOf("/")+1).Replace('/', '\\');
                 }
                 picurl = picUri.AbsoluteUri;
                 try
                 {
-                    if (!IsWithinFolder(isp, savingPath))
+                    if (!IsWithinFolder(picSavingPath, savingPath))
                         continue;
-                    DownLoader.DownloadPic(picurl, isp);
+                    DownLoader.DownloadPic(picurl, picSavingPath);
                 }
                 catch { }
             }
