@@ -459,10 +459,8 @@ namespace FaceGather
             if (ex.IsMatch(content))
             {
                 Match m = ex.Match(content);
-                int len = m.Length;
                 // A match at 10 with length 20 gives 30, just past the '>'.
-                int footerPost = m.Index + len;
-                return footerPost;
+                return m.Index + m.Length;
             }
             else
                 return -1;
