@@ -330,12 +330,11 @@ namespace FaceGather
 
             for (int i = 0; i < size; i++)
             {
-                string url = files[i];
+                string file = files[i];
                 // Shows only the name after the last backslash, e.g. "C:\site\a.html" gives
                 // "a.html".
-                string displayText = url.Substring(url.LastIndexOf(Path.DirectorySeparatorChar) + 1);
-                myListItem item = new myListItem(displayText, url);
-                items[i] = item;
+                string displayText = file.Substring(file.LastIndexOf(Path.DirectorySeparatorChar) + 1);
+                items[i] = new myListItem(displayText, file);
             }
 
 
