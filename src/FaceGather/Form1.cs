@@ -72,7 +72,7 @@ namespace FaceGather
         public void Gather(string startUrl, string savePath)
         {
             ChangeStatus logFunc = LogUrl;
-            ProgressHandle progressHandler = HandleProcess;
+            ProgressHandle progressHandler = HandleProgress;
             gatheredUrlCount++;
             totalUrl++;
             if (isGatheredUrl(startUrl))
@@ -147,7 +147,7 @@ namespace FaceGather
         /// <summary>
         /// update progress
         /// </summary>
-        private void HandleProcess(int currentP, int total)
+        private void HandleProgress(int currentP, int total)
         {
             progressBar1.Minimum = 0;
             progressBar1.Maximum = total;
