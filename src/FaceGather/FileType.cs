@@ -1,6 +1,3 @@
-using System.Web;
-
-
 namespace FaceGather
 {
     /// <summary>
