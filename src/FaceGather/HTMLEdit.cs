@@ -127,7 +127,7 @@ namespace FaceGather
             this.txtContent.Name = "txtContent";
             this.txtContent.Size = new System.Drawing.Size(617, 305);
             this.txtContent.TabIndex = 4;
-            this.txtContent.Leave += new System.EventHandler(this.txtContent_TextChanged);
+            this.txtContent.Leave += new System.EventHandler(this.txtContent_Leave);
             // 
             // btBatchHeader
             // 
@@ -434,7 +434,7 @@ namespace FaceGather
         /// This is wired to Leave, so the flag is set only when focus leaves the box. Modified
         /// stays false for text set by code.
         /// </summary>
-        private void txtContent_TextChanged(object sender, System.EventArgs e)
+        private void txtContent_Leave(object sender, System.EventArgs e)
         {
             if (txtContent.Modified)
                 hasChanged = true;
