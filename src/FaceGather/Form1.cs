@@ -116,9 +116,9 @@ namespace FaceGather
             if (!File.Exists(urlLogFileFullPath))
                 return false;
             StreamReader ifs = new StreamReader(urlLogFileFullPath, Encoding.UTF8, true);
-            string logxml = ifs.ReadToEnd();
+            string logText = ifs.ReadToEnd();
             ifs.Close();
-            return logxml.IndexOf(startUrl + "\t") != -1;//日志中url后跟制表符
+            return logText.IndexOf(startUrl + "\t") != -1;//日志中url后跟制表符
         }
         /// <summary>
         /// 记录已经抓取的urls
